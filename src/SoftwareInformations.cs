@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SoftwareInformations : MonoBehaviour
+{
+    public string productID;
+    public string softwareVersion;
+}
