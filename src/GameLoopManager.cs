@@ -121,10 +121,9 @@ public class GameLoopManager : MonoBehaviour
                 instance.timeIsOver = true;
             }
         }
-        else if(instance.timeIsOver)
+        else if(instance.timeIsOver && isPlaying)
         {
-            // Runs every frame while timeIsOver stays true, so a new countdown coroutine starts
-            // each frame until the scene changes.
+            // CountdownToQuit stops play at once, so the countdown starts only once.
             StartCoroutine(CountdownToQuit());
         }
 
