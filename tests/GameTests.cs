@@ -64,7 +64,7 @@ public class GameTests : SceneTest
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
             Run(1);
         }
-        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(("Menu", 2f), (SceneManager.GetActiveScene().name, Settings.ExerciceTime));
     }
 
     [Fact]
