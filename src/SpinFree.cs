@@ -33,23 +33,22 @@ public class SpinFree : MonoBehaviour
             {
                 if (spinParent)
                 {
-                    // The parent turns at half speed and opposite to the child, while the child
-                    // itself turns four times faster.
-                    transform.parent.transform.Rotate(Vector3.up, speed * direction / -2 * Time.deltaTime); //Spin the parent
+                    transform.parent.transform.Rotate(Vector3.up, speed * direction * Time.deltaTime); //Spin the parent
                 }
-                transform.Rotate(Vector3.up, speed * direction * 4 * Time.deltaTime);
+                else
+                {
+                    transform.Rotate(Vector3.up, speed * direction * Time.deltaTime);
+                }
             }
             else //Counter-Clockwise
             {
                 if (spinParent)
                 {
-                    // The negated axis and negated direction cancel, so this turns the same way as
-                    // the clockwise branch at base speed.
-                    transform.parent.transform.Rotate(-Vector3.up, speed * -direction * Time.deltaTime); //Spin the parent
+                    transform.parent.transform.Rotate(-Vector3.up, speed * direction * Time.deltaTime); //Spin the parent
                 }
                 else
                 {
-                    transform.Rotate(-Vector3.up, speed * -direction * Time.deltaTime);
+                    transform.Rotate(-Vector3.up, speed * direction * Time.deltaTime);
                 }
             }
         }
