@@ -213,7 +213,10 @@ public class GameObjectManager : MonoBehaviour
         Variables.Instance.SphereSwitch = newValue;
         //Lance la coroutine qui switch entre deux sphère si on a le droit aux sphères
         if (Variables.Instance.SphereSwitch)
+        {
+            StopAllCoroutines();
             StartCoroutine(SwitchSphere());
+        }
     }
 
     public void TogglePath(bool newValue)

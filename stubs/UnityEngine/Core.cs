@@ -179,6 +179,8 @@ namespace UnityEngine
             if (coroutine.Step()) Engine.coroutines.Add(coroutine);
             return coroutine;
         }
+
+        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
     }
 
     public class Coroutine
