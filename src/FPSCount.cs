@@ -20,8 +20,7 @@ public class FPSCount : MonoBehaviour {
         // instantaneous rate of a single frame, not an average.
         if (timer <= 0)
         {
-            float fps = 0f;
-            fps = (int)(1 / Time.deltaTime);
+            float fps = (int)(1 / Time.deltaTime);
             display_Text.text = fps.ToString() + " FPS";
             // Below 80 is red, above 89 green, and 80 to 89 orange.
             if (fps < 80) {
