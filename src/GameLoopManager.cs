@@ -170,8 +170,7 @@ public class GameLoopManager : MonoBehaviour
         isPlaying = false;
         PopupEndOfExercice.SetActive(true);
         PopupVREndOfExercice.SetActive(true);
-        int count = 3;
-        for (int i = count; i > 0; i--)
+        for (int i = 3; i > 0; i--)
         {
             CountdownToClose.text = "<b>" + i + "</b>";
             yield return new WaitForSecondsRealtime(1f);
