@@ -112,7 +112,7 @@ public class GameObjectManager : MonoBehaviour
             }
         }
 
-        if (Variables.Instance.CurrentExercise == Variables.Exercise.PoursuiteCDP)
+        if (Variables.Instance.CurrentExercise == Exercise.PoursuiteCDP)
         {
             PlaceReticleAroundPlayer();
         }
@@ -129,11 +129,11 @@ public class GameObjectManager : MonoBehaviour
         {
             // Switches to the left controller only when the reticle is on the right and the left
             // one is active; otherwise it goes to the right controller if that one is active.
-            if (ReticleController.transform.parent.parent.parent == ControllerRight.transform && ControllerLeft.gameObject.activeSelf)
+            if (ReticleController.transform.parent.parent.parent == ControllerRight.transform && ControllerLeft.activeSelf)
             {
                 ReticleController.transform.parent.parent.SetParent(ControllerLeft.transform);
             }
-            else if (ControllerRight.gameObject.activeSelf)
+            else if (ControllerRight.activeSelf)
             {
                 ReticleController.transform.parent.parent.SetParent(ControllerRight.transform);
             }
@@ -150,12 +150,12 @@ public class GameObjectManager : MonoBehaviour
         Debug.Log("Set right controller as aimer called.");
         if (Variables.Instance.CurrentExercise == Exercise.PoursuiteMembreSup)
         {
-            if (ControllerRight.gameObject.activeSelf)
+            if (ControllerRight.activeSelf)
             {
                 ReticleController.transform.parent.parent.SetParent(ControllerRight.transform);
             }
 
-                ReticleController.transform.parent.parent.localPosition = Vector3.forward * 5;
+            ReticleController.transform.parent.parent.localPosition = Vector3.forward * 5;
             ReticleController.transform.parent.parent.localEulerAngles = Vector3.zero;
         }
     }
@@ -165,7 +165,7 @@ public class GameObjectManager : MonoBehaviour
         Debug.Log("Set left controller as aimer called.");
         if (Variables.Instance.CurrentExercise == Exercise.PoursuiteMembreSup)
         {
-            if (ControllerLeft.gameObject.activeSelf)
+            if (ControllerLeft.activeSelf)
             {
                 ReticleController.transform.parent.parent.SetParent(ControllerLeft.transform);
             }
