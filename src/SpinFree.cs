@@ -33,7 +33,7 @@ public class SpinFree : MonoBehaviour
             {
                 if (spinParent)
                 {
-                    transform.parent.transform.Rotate(Vector3.up, speed * direction * Time.deltaTime); //Spin the parent
+                    transform.parent.Rotate(Vector3.up, speed * direction * Time.deltaTime); //Spin the parent
                 }
                 else
                 {
@@ -44,7 +44,7 @@ public class SpinFree : MonoBehaviour
             {
                 if (spinParent)
                 {
-                    transform.parent.transform.Rotate(-Vector3.up, speed * direction * Time.deltaTime); //Spin the parent
+                    transform.parent.Rotate(-Vector3.up, speed * direction * Time.deltaTime); //Spin the parent
                 }
                 else
                 {
