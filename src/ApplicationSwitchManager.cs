@@ -26,7 +26,7 @@ public class ApplicationSwitchManager : MonoBehaviour {
         //We loop through all the softwares
         for (int i = 0; i < communicationManagerHandlers.Length; i++) {
        
-            //We deactivate all softwares which need activation besides the one taht is selected
+            //We deactivate all softwares which need activation besides the one that is selected
             communicationManagerHandlers[i].gameObject.SetActive(i == currentExercice);
             // The licence and information arrays may be shorter than the handler array; the length
             // checks skip missing entries.
